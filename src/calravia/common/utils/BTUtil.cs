@@ -491,13 +491,10 @@ namespace calravia.common.utils
                         theEntry = null;
                         bool createdZipFile = false;
 
-                        // Passing true asks the stream to report entries that create a zip file
-                        // instead of reading their bytes; such entries are skipped here, and only
-                        // a null entry with that flag clear ends the loop.
-                        theEntry = s.GetNextEntry(true, out createdZipFile);
+                        // SharpZipLib reads every entry, so createdZipFile stays false and a
+                        // null entry ends the loop.
+                        theEntry = s.GetNextEntry();
 
-                        //se created zip  file è true allora non vengono tirati fuori i byte del file, ma ritorna il file entry.name, in questo modo posso evitarmi di scompattare file che
-                        //non mi servono
                         if (!createdZipFile)
                         {
                             if (theEntry == null)
@@ -617,7 +614,7 @@ namespace calravia.common.utils
                                 long bytesRead = 0;
                                 byte[] data = new byte[2048];
 
-                                long expectedSize = s.Size;
+                                long expectedSize = s.Length;
                                 do
                                 {
                                     // Reads in 2048-byte chunks until the stream returns 0, which

@@ -19,6 +19,7 @@ namespace calravia.common.utils
         unableToCopyFolder              = 10008 , //"Impossibile copiare la directory %1"
         cantCreateDir                   = 10009 , //"Non è possibile creare la directory %1"
         componentNotFound               = 10010 , // Componente ${1} non trovato
+        LOGGER_CONFIGURATION            = 10011 ,
 
         // internal error code
         internalErrorDuringExtrafileAnalysis      = 1112,

@@ -284,14 +284,14 @@ namespace calravia.common.utils
                 }
 
                 if (!extraDirFound)
-                    throw new BTException((Int32)ErrorCodes.EXTRA_INFO_CANNOT_READ, typeof(ErrorCodes));
+                    throw new BTException((Int32)ErrorCodes.extraStructNotValid_NoDir, typeof(ErrorCodes));
 
                 //path del file extra.xml
                 string strExtraXmlFile = Path.Combine(Path.Combine(tmpExtraFolder, extraDir.ToString()), "extra.xml");
                 // The path is rebuilt from the parsed number, so a folder named "07" is looked up
-                // as "7" and ends in EXTRA_XML_NOT_FOUND.
+                // as "7" and ends in extraStructNotValid_NoDescriptor.
                 if (!File.Exists(strExtraXmlFile))
-                    throw new BTException((Int32)ErrorCodes.EXTRA_XML_NOT_FOUND, typeof(ErrorCodes));
+                    throw new BTException((Int32)ErrorCodes.extraStructNotValid_NoDescriptor, typeof(ErrorCodes));
 
                 //metto il file dentro un xmlDocument
                 System.Xml.XmlDocument extraDesc = new System.Xml.XmlDocument();
@@ -330,16 +330,16 @@ namespace calravia.common.utils
                 catch (Exception)
                 {
                     // Any required node missing inside this block surfaces as
-                    // EXTRA_XML_PARSE_ERROR.
-                    throw new BTException((Int32)ErrorCodes.EXTRA_XML_PARSE_ERROR, typeof(ErrorCodes));
+                    // extraStructNotValid_DescriptorNotValid.
+                    throw new BTException((Int32)ErrorCodes.extraStructNotValid_DescriptorNotValid, typeof(ErrorCodes));
                 }
             }
             catch (Exception Ex)
             {
                 // BTExceptions keep their own code. Anything else becomes
-                // EXCAVATING_EXTRA_FILE_PROBLEMS.
+                // internalErrorDuringExtrafileAnalysis.
                 if (Ex is BTException) throw;
-                throw new BTException((Int32)ErrorCodes.EXCAVATING_EXTRA_FILE_PROBLEMS, typeof(ErrorCodes));
+                throw new BTException((Int32)ErrorCodes.internalErrorDuringExtrafileAnalysis, typeof(ErrorCodes));
             }
             finally
             {
@@ -453,7 +453,7 @@ namespace calravia.common.utils
             catch (Exception Ex)
             {
                 if (Ex is BTException) throw;
-                throw new BTException((Int32)ErrorCodes.EXCAVATING_EXTRA_FILE_PROBLEMS, typeof(ErrorCodes));
+                throw new BTException((Int32)ErrorCodes.internalErrorDuringExtrafileAnalysis, typeof(ErrorCodes));
             }
             finally
             {
@@ -566,11 +566,11 @@ namespace calravia.common.utils
             {
                 //Controllo che la cartella di output esista
                 if (!System.IO.Directory.Exists(destinationPath))
-                    throw new BTException((Int32)ErrorCodes.DIRECTORY_NOT_FOUND, typeof(ErrorCodes));
+                    throw new BTException((Int32)ErrorCodes.destinationDirNotFound, typeof(ErrorCodes));
 
                 //Controllo che il file(es. .vis) sia presente
                 if (!System.IO.File.Exists(extraFile.FullPath))
-                    throw new BTException((Int32)ErrorCodes.FILE_NOT_FOUND, typeof(ErrorCodes));
+                    throw new BTException((Int32)ErrorCodes.fileNotFound, typeof(ErrorCodes));
 
                 //Creo la cartella temporanea in cui copiare il vis
                 System.IO.Directory.CreateDirectory(destFolder);
@@ -597,7 +597,7 @@ namespace calravia.common.utils
             catch (Exception Ex)
             {
                 if (Ex is BTException) throw;
-                throw new BTException((Int32)ErrorCodes.EXCAVATING_EXTRA_FILE_PROBLEMS, typeof(ErrorCodes));
+                throw new BTException((Int32)ErrorCodes.internalErrorDuringExtrafileAnalysis, typeof(ErrorCodes));
             }
             finally
             {

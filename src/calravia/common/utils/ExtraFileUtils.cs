@@ -6,5 +6,11 @@ namespace calravia.common.utils
     /// </summary>
     public delegate void ExtraDirChangedHandler(string dirNewValue);
     public delegate void ZipEventHandler(object sender, string arg);
+    /// <summary>
+    /// The sender type of BTUtil.ZipEvent.
+    /// </summary>
+    public interface IZippable
+    {
+    }
     #endregion
 }

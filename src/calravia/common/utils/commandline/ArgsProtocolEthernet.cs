@@ -34,7 +34,7 @@ namespace calravia.common.utils.commandline
             else
             {
                 // The rejected password is passed to the exception as its argument.
-                throw new BTException((int)ArgsProtocolMgrLauncher.SemanticErrorCodes.WrongParameter, pwd, typeof(ArgsProtocolMgrLauncher.SemanticErrorCodes));
+                throw new BTException((int)ArgsProtocolMgrLauncher.SemanticErrorCodes.UnexpectedOpenPassword, pwd, typeof(ArgsProtocolMgrLauncher.SemanticErrorCodes));
             }
 
             MACAddress = null;

@@ -38,7 +38,7 @@ namespace calravia.common.utils.commandline
                 string[] splittedPIDVID = address.Split(VIDPID_SEPARATOR.ToCharArray());
                 // Each ';'-separated entry must be exactly VID+PID. "A+B;C+D" gives USBVID {A,C}
                 // and USBPID {B,D}, while the empty trailing entry in "A+B;" throws
-                // PID_SYNTAX_ERR.
+                // UnexpectedUSBParamVIDPID.
                 USBPID = new string[splittedPIDVID.Length];
                 USBVID = new string[splittedPIDVID.Length];
 
@@ -48,7 +48,7 @@ namespace calravia.common.utils.commandline
 
                     string[] splittedTempPIDVID = currentVIDPID.Split(PID_SEPARATOR.ToCharArray());
                     if (splittedTempPIDVID.Length != 2)
-                        throw new BTException((int)ArgsProtocolMgrLauncher.SemanticErrorCodes.PID_SYNTAX_ERR, currentVIDPID, typeof(ArgsProtocolMgrLauncher.SemanticErrorCodes));
+                        throw new BTException((int)ArgsProtocolMgrLauncher.SemanticErrorCodes.UnexpectedUSBParamVIDPID, currentVIDPID, typeof(ArgsProtocolMgrLauncher.SemanticErrorCodes));
                     
                     USBVID[index] = splittedTempPIDVID[0];
                     USBPID[index] = splittedTempPIDVID[1];

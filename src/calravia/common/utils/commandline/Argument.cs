@@ -60,7 +60,7 @@ namespace calravia.common.utils.commandline
         public string Description { get; private set; }
 		
 		/// <summary>
-		/// alias must be non-null and start with "/", otherwise CODE_INVALID_ALIAS is thrown. The
+		/// alias must be non-null and start with "/", otherwise ExpectedArgumentWithPrefix is thrown. The
 		/// alias also forms the XML default key, e.g. "/port" gives "resource/DefaultVal/port".
 		/// </summary>
 		public Argument (ArgumentType argType,
@@ -74,7 +74,7 @@ namespace calravia.common.utils.commandline
 			if (alias.StartsWith(ARG_ALIAS_PREFIX))
 				Alias = alias;
 			else
-                throw new BTException((int)ArgumentErrorCodes.CODE_INVALID_ALIAS, ARG_ALIAS_PREFIX, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedArgumentWithPrefix, ARG_ALIAS_PREFIX, typeof(ArgumentErrorCodes));
             
 			AliasDefaultKey = "resource/DefaultVal"+alias;
             IsMandatory = isMandatory;
@@ -119,7 +119,7 @@ namespace calravia.common.utils.commandline
 				case ArgumentValueExpected.ONE_MANDATORY :
 					// Controllo esistenza argomento da impostare per il comando ricevuto
 					if (i >= allArgs.Length)
-                        throw new BTException((int)ArgumentErrorCodes.CODE_AE_MISSINGARG, Alias, typeof(ArgumentErrorCodes));
+                        throw new BTException((int)ArgumentErrorCodes.ExpectedMandatoryValueForArgument, Alias, typeof(ArgumentErrorCodes));
                     setValue(allArgs[i++]);
                     break;
 
@@ -142,7 +142,7 @@ namespace calravia.common.utils.commandline
                     // loop adds nothing and the value becomes an empty array that still counts as
                     // set.
                     if (i >= allArgs.Length)
-                        throw new BTException((int)ArgumentErrorCodes.CODE_AE_MISSINGARG, Alias, typeof(ArgumentErrorCodes));
+                        throw new BTException((int)ArgumentErrorCodes.ExpectedMandatoryValueForArgument, Alias, typeof(ArgumentErrorCodes));
 
                     System.Collections.ArrayList argVals = new System.Collections.ArrayList();
 
@@ -160,7 +160,7 @@ namespace calravia.common.utils.commandline
             		break;
 
 				default :
-                    throw new BTException((int)ArgumentErrorCodes.CODE_UNSUPPORTEDFEATURE, "setValue with " + ArgValExpected, typeof(ArgumentErrorCodes));
+                    throw new BTException((int)ArgumentErrorCodes.InternalError, "setValue with " + ArgValExpected, typeof(ArgumentErrorCodes));
 			}
 
 			// Reached only when no branch threw, so a failed parse leaves the argument unset.
@@ -188,10 +188,10 @@ namespace calravia.common.utils.commandline
 		public int getValueInt()
 		{
 			if (! IsArgValueSet)
-                throw new BTException((int)ArgumentErrorCodes.CODE_GET_VALUE_OF_INVALID_ARG, Alias, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedArgumentSet, Alias, typeof(ArgumentErrorCodes));
 
 			if (ArgType != ArgumentType.INTEGER)
-                throw new BTException((int)ArgumentErrorCodes.CODE_INCONSISTENT_INT, "Cannot get value as integer; argument type is " + ArgType, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedIntegerArgument, "Cannot get value as integer; argument type is " + ArgType, typeof(ArgumentErrorCodes));
 
 			return valInt;
 		}
@@ -199,10 +199,10 @@ namespace calravia.common.utils.commandline
 		public bool getValueBool()
 		{
             if (!IsArgValueSet)
-                throw new BTException((int)ArgumentErrorCodes.CODE_GET_VALUE_OF_INVALID_ARG, Alias, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedArgumentSet, Alias, typeof(ArgumentErrorCodes));
 
 			if (ArgType != ArgumentType.BOOLEAN)
-                throw new BTException((int)ArgumentErrorCodes.CODE_INCONSISTENT_BOOL, "Cannot get value as boolean; argument type is " + ArgType, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedBooleanArgument, "Cannot get value as boolean; argument type is " + ArgType, typeof(ArgumentErrorCodes));
 
 			return valBool;
 		}
@@ -210,10 +210,10 @@ namespace calravia.common.utils.commandline
 		public string getValueStr()
 		{
             if (!IsArgValueSet)
-                throw new BTException((int)ArgumentErrorCodes.CODE_GET_VALUE_OF_INVALID_ARG, Alias, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedArgumentSet, Alias, typeof(ArgumentErrorCodes));
 
 			if (ArgType != ArgumentType.STRING)
-                throw new BTException((int)ArgumentErrorCodes.CODE_INCONSISTENT_STR, "Cannot get value as string; argument type is " + ArgType, typeof(ArgumentErrorCodes) );
+                throw new BTException((int)ArgumentErrorCodes.ExpectedStringArgument, "Cannot get value as string; argument type is " + ArgType, typeof(ArgumentErrorCodes) );
 
 			return valStr;
 		}
@@ -221,10 +221,10 @@ namespace calravia.common.utils.commandline
 		public string[] getValueStrArr()
 		{
             if (!IsArgValueSet)
-                throw new BTException((int)ArgumentErrorCodes.CODE_GET_VALUE_OF_INVALID_ARG, Alias, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedArgumentSet, Alias, typeof(ArgumentErrorCodes));
 
 			if (ArgType != ArgumentType.STRING_ARRAY)
-                throw new BTException((int)ArgumentErrorCodes.CODE_INCONSISTENT_STRARR, "Cannot get value as string array; argument type is " + ArgType, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedStringsArgument, "Cannot get value as string array; argument type is " + ArgType, typeof(ArgumentErrorCodes));
 
 			return valArrStr;
 		}
@@ -253,7 +253,7 @@ namespace calravia.common.utils.commandline
                         valStr = defaultXMLValue.GetProperty(AliasDefaultKey);
                         break;
                     default:
-                        throw new BTException((int)ArgumentErrorCodes.CODE_UNSUPPORTEDFEATURE, "setValue with " + ArgType, typeof(ArgumentErrorCodes));
+                        throw new BTException((int)ArgumentErrorCodes.InternalError, "setValue with " + ArgType, typeof(ArgumentErrorCodes));
                 }
             }
             catch (BTException bte) // Le eccezioni BT vengono lanciate così come sono       
@@ -262,7 +262,7 @@ namespace calravia.common.utils.commandline
             }
             catch (Exception)
             {
-                throw new BTException((int)ArgumentErrorCodes.CODE_NODEVALUE, AliasDefaultKey, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.ExpectedDefaultArgKey, AliasDefaultKey, typeof(ArgumentErrorCodes));
             }
 
         }
@@ -279,13 +279,13 @@ namespace calravia.common.utils.commandline
                     // throws.
                     valInt = XmlPropertiesFileParser.GetIntPropertyValue(value, -123);
                     if (valInt == -123)
-                        throw new BTException((int)ArgumentErrorCodes.CODE_INCONSISTENT_INT, "setting value " + value, typeof(ArgumentErrorCodes));
+                        throw new BTException((int)ArgumentErrorCodes.ExpectedIntegerArgument, "setting value " + value, typeof(ArgumentErrorCodes));
                     break;
                 case ArgumentType.STRING:
                     valStr = value;
                     break;
                 default:
-                    throw new BTException((int)ArgumentErrorCodes.CODE_UNSUPPORTEDFEATURE, "setValue with " + ArgType, typeof(ArgumentErrorCodes));
+                    throw new BTException((int)ArgumentErrorCodes.InternalError, "setValue with " + ArgType, typeof(ArgumentErrorCodes));
             }
         }
 

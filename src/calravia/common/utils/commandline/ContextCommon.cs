@@ -195,11 +195,11 @@ namespace calravia.common.utils.commandline
             }
             catch (System.IO.FileNotFoundException)
             {
-                throw new BTException((int)ArgumentErrorCodes.XML_DEFAULT_ARGS_FILE_NOT_FOUND, xmlFilePath, typeof(ArgumentErrorCodes));   
+                throw new BTException((int)ArgumentErrorCodes.DefaultArgValuesNotFound, xmlFilePath, typeof(ArgumentErrorCodes));   
             }
             catch (Exception ex2)
             {
-                throw new BTException((int)ArgumentErrorCodes.XML_DEFAULT_ARGS_FILE_ERR_MSG, ex2.Message, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.DefaultArgValuesLoadError, ex2.Message, typeof(ArgumentErrorCodes));
             }
 
             return xmlRes;
@@ -221,7 +221,7 @@ namespace calravia.common.utils.commandline
                     Argument argFound = Argument.findArgumentInArgList(args[argIdx], expectedArgs);
                     if (argFound == null)
                     {
-                        throw new BTException((int)ArgumentErrorCodes.ARGS_UNKNOWN_ARGUMENT, args[argIdx], typeof(ArgumentErrorCodes));
+                        throw new BTException((int)ArgumentErrorCodes.UnexpectedArgument, args[argIdx], typeof(ArgumentErrorCodes));
                     }
 
                     argIdx = argFound.setValue(args, argIdx, defArgsValues);
@@ -235,7 +235,7 @@ namespace calravia.common.utils.commandline
                     {
                         if (arg.IsMandatory)
                         {
-                            throw new BTException((int)ArgumentErrorCodes.ARGS_MANDATORY_NOT_SPECIFIED, arg.Alias, typeof(ArgumentErrorCodes));
+                            throw new BTException((int)ArgumentErrorCodes.WrongUsage, arg.Alias, typeof(ArgumentErrorCodes));
                         }
                         arg.setValueDefault(defArgsValues);
                     }
@@ -247,7 +247,7 @@ namespace calravia.common.utils.commandline
             }
             catch (Exception e)
             {
-                throw new BTException((int)ArgumentErrorCodes.ARGS_UNEXPECTED_EXCEPTION, e.Message, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.InternalError, e.Message, typeof(ArgumentErrorCodes));
             }
         }
     }
