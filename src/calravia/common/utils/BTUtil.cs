@@ -344,12 +344,12 @@ namespace calravia.common.utils
         }
 
         /// <summary>
-        /// Relies on curDir starting with baseDir followed by '\'; baseDir must not end with a
-        /// separator, or the prefix is not removed.
+        /// Relies on curDir starting with baseDir followed by the directory separator; baseDir must
+        /// not end with a separator, or the prefix is not removed.
         /// </summary>
         private static string GetZipDirName(string curDir, string baseDir)
         {
-            string ZipdirName = curDir.Replace(baseDir + "\\", "");
+            string ZipdirName = curDir.Replace(baseDir + Path.DirectorySeparatorChar, "");
 
             //cribbio 9 ore a capire che ZIP nn mangia i \ e vuole /
             ZipdirName = ZipdirName.Replace("\\", "/");
@@ -446,12 +446,12 @@ namespace calravia.common.utils
         }
 
         /// <summary>
-        /// The destinationFilename argument is not passed on; this overload always extracts every
-        /// entry without deleting existing files first.
+        /// Extracts every entry, or only the one named destinationFilename, without deleting
+        /// existing files first.
         /// </summary>
         public static void Unzip(string zipFileFullPath, string zipPassword, string destinationFolder, string destinationFilename, bool useFolderName)
         {
-            Unzip(zipFileFullPath, zipPassword, destinationFolder, string.Empty, useFolderName, false);
+            Unzip(zipFileFullPath, zipPassword, destinationFolder, destinationFilename, useFolderName, false);
         }
 
         /// <summary>

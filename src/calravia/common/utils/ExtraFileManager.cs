@@ -488,7 +488,7 @@ namespace calravia.common.utils
                 // aggiunta esclusione extra.xml, che ha la peculiarità di mostrarsi come un file solo
                 // lato server/repository, quando in realtà è composto da cartella+extra.xml.
                 if (Path.GetFileName(fi.FullName).ToUpper() != "THUMBS.DB"
-                    && Path.GetExtension(fi.FullName) != "scc"
+                    && Path.GetExtension(fi.FullName) != ".scc"
                     && Path.GetFileName(fi.FullName).ToUpper() != "EXTRA.XML")
                 {
                    numFile++;
