@@ -1303,7 +1303,8 @@ namespace calravia.common.utils
         /// <summary>
         /// Does nothing for a null document. The file is always written with indentation; when
         /// indent is false, the leading spaces of each line are stripped afterwards through a
-        /// ".tmp" file next to the output. A file already at outputPath is deleted before writing.
+        /// ".tmp" file next to the output, read and written in the document's encoding. A file
+        /// already at outputPath is deleted before writing.
         /// </summary>
         private static void WriteXMLToFile(XmlDocument doc, string outputPath, Encoding encoding, bool indent)
         {
@@ -1330,9 +1331,9 @@ namespace calravia.common.utils
 
                 FileInfo fi = new FileInfo(tmpFilePath);
 
-                using (StreamWriter sw = fi.CreateText())
+                using (StreamWriter sw = new StreamWriter(fi.FullName, false, encoding))
                 {
-                    using (StreamReader sr = File.OpenText(outputPath))
+                    using (StreamReader sr = new StreamReader(outputPath, encoding))
                     {
                         string s = null;
                         // Stripping leading spaces also strips them inside multi-line text or
@@ -1511,12 +1512,12 @@ namespace calravia.common.utils
 		{
 			int minValue = int.MaxValue;
 			int lowerSteppedValue = 0;
-			for (int i = 1; i < admittedValues.Length - 1; i++)
+			for (int i = 1; i < admittedValues.Length; i++)
 			{
 				int deltaLower = int.MaxValue;
 				int deltaNext = int.MaxValue;
 
-				int nextStep = admittedValues[i + 1];
+				int nextStep = admittedValues[i];
 				int prevStep = admittedValues[i - 1];
 
 				deltaLower = Math.Abs(value - prevStep);
