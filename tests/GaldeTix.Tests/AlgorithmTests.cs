@@ -18,6 +18,7 @@ namespace GaldeTix.Tests
         [InlineData("2.1.7", "2.1.9", BTUtil.PrecisionRequired.vrb, BTUtil.CheckResult.lt)]
         [InlineData("2.1", "2.1.0", BTUtil.PrecisionRequired.vrb, BTUtil.CheckResult.eq)]
         [InlineData("2.1.*", "2.1.9", BTUtil.PrecisionRequired.vrb, BTUtil.CheckResult.eq)]
+        [InlineData("2.1.9.4", "2.1.9", BTUtil.PrecisionRequired.vrb, BTUtil.CheckResult.eq)]
         public void CompareVersionsAtEachPrecision(string op1, string op2, BTUtil.PrecisionRequired precision, BTUtil.CheckResult expected)
         {
             Assert.Equal(expected, BTUtil.CompareVersions(op1, op2, precision));

@@ -64,6 +64,8 @@ namespace GaldeTix.Tests
             Assert.Equal("none", parser.GetNodeAttribute("p/list/e", "other", "none"));
             Assert.True(parser.GetNodeAttribute("p/list/e", "on", false));
             Assert.False(parser.GetNodeAttribute("p/list/e[@id='c']", "on", false));
+            Assert.Equal("none", parser.GetNodeAttribute("p/missing", "id", "none"));
+            Assert.True(parser.GetNodeAttribute("p/missing", "on", true));
             Assert.True(parser.ExistNode("p/list"));
             Assert.False(parser.ExistNode("p/missing"));
             Assert.False(parser.ExistNode("p/[bad"));

@@ -199,6 +199,8 @@ namespace calravia.common.utils
                 // Null is stored without changing the type. A non-null Dir maps "0" to
                 // Configuration and anything else to Extra. A null Dir leaves the type alone until
                 // the event fires.
+                if (_extraXmlInfo != null)
+                    _extraXmlInfo.ExtraDirChanged -= new ExtraDirChangedHandler(value_ExtraDirChanged);
                 if (value != null)
                 {
                     // aggiunto per segnalarmi da fuori modifiche su extraInfo.Dir

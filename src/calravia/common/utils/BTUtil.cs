@@ -1148,9 +1148,7 @@ namespace calravia.common.utils
 
 			if (BTUtil.guiResources.ContainsKey(pathTagged))
             {
-				System.Drawing.Image img = BTUtil.guiResources[pathTagged] as Image;
-                // An Icon stored under this key makes the 'as Image' cast return null, and Dispose
-                // then throws NullReferenceException.
+				IDisposable img = BTUtil.guiResources[pathTagged] as IDisposable;
                 img.Dispose();
 
 				BTUtil.guiResources.Remove(pathTagged);
@@ -1215,14 +1213,12 @@ namespace calravia.common.utils
             if (File.Exists(fileName) == false) return null;
             using (Image loadedImage = Image.FromFile(fileName))
             {
-                using (System.IO.Stream ms = new System.IO.MemoryStream())
-                {
-                    loadedImage.Save(ms, ImageFormat.Png);
-                    // The returned image is read from a MemoryStream that is disposed when the
-                    // method returns; GDI+ may need that stream for later access to the image.
-                    Image imgToReturn = Image.FromStream(ms);
-                    return imgToReturn;
-                }
+                // The stream is left open: GDI+ needs it for the whole life of the returned image.
+                System.IO.Stream ms = new System.IO.MemoryStream();
+                loadedImage.Save(ms, ImageFormat.Png);
+                ms.Position = 0;
+                Image imgToReturn = Image.FromStream(ms);
+                return imgToReturn;
             }
         }
 
@@ -1259,13 +1255,13 @@ namespace calravia.common.utils
         public static Image ByteArrayToImg(byte[] myByteArray)
         {
             Image img = null;
-            using (MemoryStream ms = new MemoryStream(myByteArray, 0, myByteArray.Length))
-            {
-                // Write byte[] to a memory stream
-                ms.Write(myByteArray, 0, myByteArray.Length);
-                // Convert to Image
-                img = Image.FromStream(ms, true);
-            }
+            // The stream is left open: GDI+ needs it for the whole life of the returned image.
+            MemoryStream ms = new MemoryStream(myByteArray, 0, myByteArray.Length);
+            // Write byte[] to a memory stream
+            ms.Write(myByteArray, 0, myByteArray.Length);
+            ms.Position = 0;
+            // Convert to Image
+            img = Image.FromStream(ms, true);
 
             return img;
         }
@@ -2033,7 +2029,8 @@ namespace calravia.common.utils
                     return CheckResult.eq;
 
                 default: //vrb
-                    for (int i = 0; i < op1Bytes.Length; i++)
+                    // Parts past the end of the shorter version are not compared.
+                    for (int i = 0; i < Math.Min(op1Bytes.Length, op2Bytes.Length); i++)
                     {
                         if ((op1Bytes[i].ToUpper() != "*") && (op2Bytes[i].ToUpper() != "*"))
                         {

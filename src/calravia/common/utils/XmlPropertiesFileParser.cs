@@ -226,7 +226,6 @@ namespace calravia.common.utils
         /// <returns>the attribute value of the given node</returns>
         public string GetNodeAttribute(string nodeXPath, string attributeName, string defaultValue)
         {
-            // A missing node is passed on as null, and GetAttributeValueFromXMLNode then throws.
             XmlNode node = _xmlDocument.SelectSingleNode(nodeXPath);
             return GetAttributeValueFromXMLNode(node, attributeName, defaultValue);
         }
@@ -321,9 +320,9 @@ namespace calravia.common.utils
         /// <returns>the attribute value of the given node</returns>
         public static bool GetAttributeValueFromXMLNode(XmlNode node, string attributeName, bool defaultValue)
         {
-            // node must not be null. A value that bool.TryParse rejects, such as "1", gives
-            // defaultValue.
-            if (node.Attributes[attributeName] == null)
+            // A missing node gives defaultValue. A value that bool.TryParse rejects, such as "1",
+            // gives defaultValue.
+            if (node == null || node.Attributes[attributeName] == null)
             {
                 return defaultValue;
             }
@@ -345,9 +344,9 @@ namespace calravia.common.utils
         /// <returns>the attribute value of the given node</returns>
         public static string GetAttributeValueFromXMLNode(XmlNode node, string attributeName, string defaultValue)
         {
-            // node must not be null. An attribute that is present but empty returns an empty
-            // string, not defaultValue.
-            if (node.Attributes[attributeName] == null)
+            // A missing node gives defaultValue. An attribute that is present but empty returns an
+            // empty string, not defaultValue.
+            if (node == null || node.Attributes[attributeName] == null)
             {
                 return defaultValue;
             }

@@ -247,7 +247,8 @@ namespace calravia.common.utils.commandline
                         break;
                     case ArgumentType.INTEGER:
                         defaultXMLValue.GetProperty(AliasDefaultKey); // testa l'eccezione
-                        valInt = defaultXMLValue.GetIntProperty(AliasDefaultKey, -3565);
+                        if (!Int32.TryParse(defaultXMLValue.GetProperty(AliasDefaultKey), out valInt))
+                            throw new BTException((int)ArgumentErrorCodes.ExpectedIntegerArgument, "default value of " + AliasDefaultKey, typeof(ArgumentErrorCodes));
                         break;
                     case ArgumentType.STRING:
                         valStr = defaultXMLValue.GetProperty(AliasDefaultKey);
@@ -275,10 +276,7 @@ namespace calravia.common.utils.commandline
                     valBool = XmlPropertiesFileParser.GetBoolPropertyValue(value);
                     break;
                 case ArgumentType.INTEGER :
-                    // A parse result equal to the fallback passed in is taken as failure and
-                    // throws.
-                    valInt = XmlPropertiesFileParser.GetIntPropertyValue(value, -123);
-                    if (valInt == -123)
+                    if (!Int32.TryParse(value, out valInt))
                         throw new BTException((int)ArgumentErrorCodes.ExpectedIntegerArgument, "setting value " + value, typeof(ArgumentErrorCodes));
                     break;
                 case ArgumentType.STRING:
