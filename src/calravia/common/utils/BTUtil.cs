@@ -164,7 +164,7 @@ namespace calravia.common.utils
         /// <summary>
         /// Each file is read whole into memory and stored under ZipEntryRelativePath + "/" + its
         /// file name, or only its file name when the relative path is empty. Missing files are
-        /// skipped unless Mandatory is set, which raises error 10007.
+        /// skipped unless Mandatory is set, which raises fileNotFound.
         /// </summary>
         public static void Zip(string zipFileFullPath, string zipPassword, List<MyZipEntry> filesToZip)
         {
@@ -194,7 +194,7 @@ namespace calravia.common.utils
                             {
                                 // The path is passed so the error message can name the missing
                                 // file.
-                                throw new BTException(10007, zipEntryInfo.InputFileAbsolutePath, typeof(ErrorCodes));
+                                throw new BTException((int)ErrorCodes.fileNotFound, zipEntryInfo.InputFileAbsolutePath, typeof(ErrorCodes));
                             }
                             else
                             {
@@ -230,12 +230,12 @@ namespace calravia.common.utils
             catch (Exception exc)
             {
                 // A BTException raised for a mandatory file is rethrown unchanged; any other
-                // failure becomes error 10003.
+                // failure becomes unableToZipFile.
                 if (exc is BTException)
                 {
                     throw;
                 }
-                throw new BTException(10003, exc.StackTrace);
+                throw new BTException((int)ErrorCodes.unableToZipFile, exc.StackTrace);
             }
         }
 
@@ -339,7 +339,7 @@ namespace calravia.common.utils
             }
             catch (Exception)
             {
-                throw new BTException(10003, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.unableToZipFile, typeof(ErrorCodes));
             }
         }
 
@@ -472,7 +472,7 @@ namespace calravia.common.utils
                 //verifico l'esistenza del file da scompattare
                 if (!File.Exists(zipFileFullPath))
                 {
-                    throw new BTException(10007, typeof(ErrorCodes));
+                    throw new BTException((int)ErrorCodes.fileNotFound, typeof(ErrorCodes));
                 }
 
                 //verifico l'esistenza della directory di destinazione
@@ -520,7 +520,7 @@ namespace calravia.common.utils
                             //l'entry deve restare all'interno della directory di destinazione
                             if (useFolderName && !IsPathInsideFolder(destinationFolder, fileToUnzip))
                             {
-                                throw new BTException(10002, typeof(ErrorCodes));
+                                throw new BTException((int)ErrorCodes.unableToExtractFile, typeof(ErrorCodes));
                             }
 
                             directoryName = Path.GetDirectoryName(fileToUnzip);
@@ -605,8 +605,8 @@ namespace calravia.common.utils
                             catch (Exception)
                             {
                                 // Any failure to delete or create the target file is reported as
-                                // error 10006, not as the general extraction error 10002.
-                                throw new BTException(10006, typeof(ErrorCodes));
+                                // unableToCreateFile, not as the general unableToExtractFile.
+                                throw new BTException((int)ErrorCodes.unableToCreateFile, typeof(ErrorCodes));
                             }
                             using (streamWriter)
                             {
@@ -626,12 +626,12 @@ namespace calravia.common.utils
 
                                     if (size > 0)
                                     {
-                                        // Stops the copy with error 10005 as soon as more bytes
+                                        // Stops the copy with unableToWriteToStream as soon as more bytes
                                         // arrive than the entry header declared, so a mismatched
                                         // entry never writes past its stated size.
                                         if (bytesRead > expectedSize)
                                         {
-                                            throw new BTException(10005, typeof(ErrorCodes));
+                                            throw new BTException((int)ErrorCodes.unableToWriteToStream, typeof(ErrorCodes));
                                         }
 
                                         try
@@ -641,7 +641,7 @@ namespace calravia.common.utils
                                         }
                                         catch (Exception)
                                         {
-                                            throw new BTException(10005, typeof(ErrorCodes));
+                                            throw new BTException((int)ErrorCodes.unableToWriteToStream, typeof(ErrorCodes));
                                         }
                                     }
                                 }
@@ -665,13 +665,13 @@ namespace calravia.common.utils
             }
             catch (Exception exc)
             {
-                // BTExceptions raised inside keep their own code; anything else becomes error
-                // 10002.
+                // BTExceptions raised inside keep their own code; anything else becomes
+                // unableToExtractFile.
                 if (exc is BTException)
                 {
                     throw;
                 }
-                throw new BTException(10002, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.unableToExtractFile, typeof(ErrorCodes));
             }
         }
 
@@ -734,7 +734,7 @@ namespace calravia.common.utils
             }
             catch (Exception)
             {
-                throw new BTException(10008, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.unableToCopyFolder, typeof(ErrorCodes));
             }
         }
 
@@ -793,7 +793,7 @@ namespace calravia.common.utils
             }
             catch (Exception)
             {
-                throw new BTException(10009, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.cantCreateDir, typeof(ErrorCodes));
             }
         }
 
@@ -846,7 +846,7 @@ namespace calravia.common.utils
             }
             catch (Exception)
             {
-                throw new BTException(10001, typeof(ErrorCodes));
+                throw new BTException((int)ErrorCodes.cantDeleteDir, typeof(ErrorCodes));
             }
         }
 
@@ -1585,7 +1585,7 @@ namespace calravia.common.utils
 
                     if (path == null)
                     {
-                        throw new BTException(10010, new string[] { assemblyToFindName }, typeof(ErrorCodes));
+                        throw new BTException((int)ErrorCodes.componentNotFound, new string[] { assemblyToFindName }, typeof(ErrorCodes));
                     }
 
                     //searching for an assembly

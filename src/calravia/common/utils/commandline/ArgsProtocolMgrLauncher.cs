@@ -177,9 +177,9 @@ namespace calravia.common.utils.commandline
             }
             catch (Exception e)
             {
-                // Any other failure is wrapped under code 12101 and resolved against
+                // Any other failure is wrapped as InternalSemanticError and resolved against
                 // ArgumentErrorCodes rather than SemanticErrorCodes.
-                throw new BTException(12101, e.Message, typeof(ArgumentErrorCodes));
+                throw new BTException((int)ArgumentErrorCodes.InternalSemanticError, e.Message, typeof(ArgumentErrorCodes));
             }
 
             return;
