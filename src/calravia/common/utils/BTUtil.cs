@@ -1925,7 +1925,7 @@ namespace calravia.common.utils
 
                     // WMI fills the out parameters into the passed array: element 0 is the user,
                     // element 1 the domain.
-                    objproc.InvokeMethod("GetOwner", (object[])o);
+                    objproc.InvokeMethod("GetOwner", o);
                     string pname = (string)objproc["Name"];
 
                     User = o[0];
@@ -1943,7 +1943,7 @@ namespace calravia.common.utils
                     //ricerca del SID
                     string[] sid = new string[1];
 
-                    objproc.InvokeMethod("GetOwnerSid", (object[])sid);
+                    objproc.InvokeMethod("GetOwnerSid", sid);
                     tmpSID = sid[0];
 
                     return tmpSID;

@@ -66,19 +66,19 @@ namespace calravia.common.utils
 				case 7:
 					// Byte moves for 0xAABBCCDD: DD to the top, AA to the second byte, CC stays
 					// and BB to the bottom, giving 0xDDAACCBB.
-					adr = (((uint)adr & 0xff) << 24) | ((uint)(adr & 0xff000000) >> 8) |
-						((uint)(adr & 0xff00) ) |  ((uint)(adr & 0xff0000) >> 16);
+					adr = ((adr & 0xff) << 24) | ((adr & 0xff000000) >> 8) |
+						(adr & 0xff00) |  ((adr & 0xff0000) >> 16);
 					break;
 				case 8:
 					// 0xAABBCCDD becomes 0xCCDDBBAA. A change of order here changes every value
 					// the device expects.
-					adr = ((uint)(adr & 0xff00) << 16) | ((uint)(adr & 0xff) << 16) |
-						((uint)(adr & 0xff0000) >> 8) | ((uint)(adr & 0xff000000) >> 24);
+					adr = ((adr & 0xff00) << 16) | ((adr & 0xff) << 16) |
+						((adr & 0xff0000) >> 8) | ((adr & 0xff000000) >> 24);
 					break;
 				//complement algorithms
 					//(~x)
 				case 9:
-					adr = ~((uint)adr);
+					adr = ~adr;
 					break;
 				//constant algorithms
 				case 0:	

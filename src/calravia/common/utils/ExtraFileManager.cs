@@ -390,7 +390,7 @@ namespace calravia.common.utils
         /// </summary>
         public static string BuildExtraFile(string inputFolder, string outputFolder, string workingFolder, string pwd, ExtraXmlInfo extraInfo)
         {
-            return BuildExtraFile(inputFolder, outputFolder, workingFolder, pwd, extraInfo, (Logger)null);
+            return BuildExtraFile(inputFolder, outputFolder, workingFolder, pwd, extraInfo, null);
         }
         
         /// <summary>
