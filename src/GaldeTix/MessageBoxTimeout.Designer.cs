@@ -121,7 +121,7 @@ namespace GaldeTix
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "$MessageBoxTimeout";
             this.Activated += new System.EventHandler(this.MessageBoxTimeout_Activated);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MessageBoxTimeout_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();

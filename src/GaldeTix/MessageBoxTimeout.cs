@@ -10,8 +10,8 @@ namespace GaldeTix
         private string _message;
         private string _messageRemainingTime;
         /// <summary>
-        /// Used only by the parameterless constructor. Form1_Load always overwrites the designer's
-        /// label text with this value.
+        /// Used only by the parameterless constructor. MessageBoxTimeout_Load always overwrites the
+        /// designer's label text with this value.
         /// </summary>
         private int _remainingTime = 4;
         string _okButtonText;
@@ -53,7 +53,7 @@ namespace GaldeTix
 
         #region Event Handler Methods
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MessageBoxTimeout_Load(object sender, EventArgs e)
         {
             this.Text = _title;
             textBoxMessage.Text = _message;

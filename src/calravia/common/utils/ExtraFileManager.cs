@@ -19,7 +19,7 @@ namespace calravia.common.utils
         /// result unparseable.
         /// </summary>
         public static string ExtraXmlInfoTpl = "<extra><id>{0}</id><dir>{1}</dir><name>{2}</name><type>{3}</type><dimsum>{4}</dimsum><ver>{5}</ver><sw><name>{6}</name><ver>{7}</ver></sw></extra>";
-        private ExtraDirChangedHandler h;
+        private ExtraDirChangedHandler _extraDirChanged;
 
         #endregion attributes
 
@@ -29,8 +29,8 @@ namespace calravia.common.utils
         /// </summary>
         public event ExtraDirChangedHandler ExtraDirChanged
         {
-            add { h += value; }
-            remove { h -= value; }
+            add { _extraDirChanged += value; }
+            remove { _extraDirChanged -= value; }
         }
         #endregion events
 
@@ -58,8 +58,8 @@ namespace calravia.common.utils
             set {
             	 // The handler runs on every assignment, including null or an unchanged value.
             	 _dir = value;
-            	 if (h != null)
-            	 	h(value);
+            	 if (_extraDirChanged != null)
+            	 	_extraDirChanged(value);
             }
         }
 
@@ -410,7 +410,6 @@ namespace calravia.common.utils
         /// <returns></returns>
         private static string BuildExtraFile(string inputFolder, string outputFolder, string workingFolder, string pwd, ExtraXmlInfo extraInfo, Logger logger, bool isNewMode)
         {
-            ExtraXmlInfo info = extraInfo;
             try
             {
             	
@@ -418,7 +417,7 @@ namespace calravia.common.utils
                 // The archive holds its entire content, with the package under a subfolder named
                 // after Dir.
                 BTUtil.SafeDeleteDirectory(workingFolder);
-                System.IO.DirectoryInfo localExtraFolder = System.IO.Directory.CreateDirectory(Path.Combine(workingFolder, info.Dir));
+                System.IO.DirectoryInfo localExtraFolder = System.IO.Directory.CreateDirectory(Path.Combine(workingFolder, extraInfo.Dir));
                 string localMrdFolder = localExtraFolder.FullName;
 
                 //copio il contentuto di inputFolder dentro la cartella localMrdFolder
@@ -461,7 +460,7 @@ namespace calravia.common.utils
                 {
                     // Only the Dir subfolder is removed. workingFolder itself remains, and on
                     // success so does the output archive.
-                    BTUtil.SafeDeleteDirectory(Path.Combine(workingFolder, info.Dir));
+                    BTUtil.SafeDeleteDirectory(Path.Combine(workingFolder, extraInfo.Dir));
                 }
                 catch (Exception)
                 {
@@ -579,19 +578,19 @@ namespace calravia.common.utils
                 BTUtil.UnzipAll(extraFile.FullPath, extraPassword, destFolder);
 
                 //determino cartella sorgente (es: destFolder/image o destFolder/hardware)
-                string sourceReplicantInsideExtra = Path.Combine(destFolder, extraFile.ExtraXmlInfo.Dir);
+                string sourceFolderInsideExtra = Path.Combine(destFolder, extraFile.ExtraXmlInfo.Dir);
                 //determino file da rimuovere path (es: destFolder/hardware/extra.xml)
-                string sourceReplicantInsideExtraExcavatingFile = Path.Combine(sourceReplicantInsideExtra, "extra.xml");
+                string extraXmlFileInsideExtra = Path.Combine(sourceFolderInsideExtra, "extra.xml");
 
                 //cancello il file extra.xml
-                if (File.Exists(sourceReplicantInsideExtraExcavatingFile))
+                if (File.Exists(extraXmlFileInsideExtra))
                 {
                     // extra.xml is removed so the descriptor is not copied into destinationPath.
-                    BTUtil.SafeDeleteFile(sourceReplicantInsideExtraExcavatingFile);
+                    BTUtil.SafeDeleteFile(extraXmlFileInsideExtra);
                 }
 
                 //copio la cartella sorgente dentro destinationPath
-                BTUtil.copyDirectory(sourceReplicantInsideExtra, destinationPath);
+                BTUtil.copyDirectory(sourceFolderInsideExtra, destinationPath);
                 retBool = true;
             }
             catch (Exception Ex)

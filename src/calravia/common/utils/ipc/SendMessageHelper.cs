@@ -23,7 +23,6 @@ namespace calravia.common.utils.ipc
             CommunicationSubClass com = new CommunicationSubClass();
             CreateParams CP = new CreateParams();
             CP.Caption = title;
-            com = new CommunicationSubClass();
             com.CreateHandle(CP);
             return com;
         }
