@@ -489,176 +489,170 @@ namespace calravia.common.utils
                     while (true)
                     {
                         theEntry = null;
-                        bool createdZipFile = false;
 
-                        // SharpZipLib reads every entry, so createdZipFile stays false and a
-                        // null entry ends the loop.
+                        // A null entry ends the loop.
                         theEntry = s.GetNextEntry();
 
-                        if (!createdZipFile)
+                        if (theEntry == null)
                         {
-                            if (theEntry == null)
+                            break;
+                        }
+
+                        // Entry names use '/', which is turned into '\' and stripped of one
+                        // leading separator so that Path.Combine treats the name as relative
+                        // to the destination folder.
+                        string tmp = theEntry.Name.Replace('/', '\\');
+
+                        if (tmp.StartsWith("\\"))
+                        {
+                            tmp = tmp.Substring(1, tmp.Length - 1);
+                        }
+
+                        string directoryName = "";
+                        string fileName = tmp;
+
+                        string fileToUnzip = Path.Combine(destinationFolder, tmp);
+
+                        //l'entry deve restare all'interno della directory di destinazione
+                        if (useFolderName && !IsPathInsideFolder(destinationFolder, fileToUnzip))
+                        {
+                            throw new BTException((int)ErrorCodes.unableToExtractFile, typeof(ErrorCodes));
+                        }
+
+                        directoryName = Path.GetDirectoryName(fileToUnzip);
+                        fileName = Path.GetFileName(fileToUnzip);
+
+                        //fire unzip event
+						if (ZipEvent != null)
+							ZipEvent((IZippable)null, fileName);
+
+                        //filtro sul nome del file da estrarre
+                        if (extractedSingleFile)
+                        {
+                            // The match is on file name only, after the folder part is cut
+                            // away, so "a\x.txt" and "b\x.txt" both match "x.txt".
+                            if (fileName != destinationFilename)
                             {
-                                break;
-                            }
-
-                            // Entry names use '/', which is turned into '\' and stripped of one
-                            // leading separator so that Path.Combine treats the name as relative
-                            // to the destination folder.
-                            string tmp = theEntry.Name.Replace('/', '\\');
-
-                            if (tmp.StartsWith("\\"))
-                            {
-                                tmp = tmp.Substring(1, tmp.Length - 1);
-                            }
-
-                            string directoryName = "";
-                            string fileName = tmp;
-
-                            string fileToUnzip = Path.Combine(destinationFolder, tmp);
-
-                            //l'entry deve restare all'interno della directory di destinazione
-                            if (useFolderName && !IsPathInsideFolder(destinationFolder, fileToUnzip))
-                            {
-                                throw new BTException((int)ErrorCodes.unableToExtractFile, typeof(ErrorCodes));
-                            }
-
-                            directoryName = Path.GetDirectoryName(fileToUnzip);
-                            fileName = Path.GetFileName(fileToUnzip);
-
-                            //fire unzip event
-							if (ZipEvent != null)
-								ZipEvent((IZippable)null, fileName);
-
-                            //filtro sul nome del file da estrarre
-                            if (extractedSingleFile)
-                            {
-                                // The match is on file name only, after the folder part is cut
-                                // away, so "a\x.txt" and "b\x.txt" both match "x.txt".
-                                if (fileName != destinationFilename)
-                                {
-                                    continue;
-                                }
-                            }
-
-                            if (extractedSingleFile)
-                            {
-                                //il file singolo estratto è presente in questo packet
-                                hasExrtacted = true;
-                            }
-
-                            //gestione directory
-                            if (theEntry.IsDirectory)
-                            {
-                                if (useFolderName)
-                                {
-                                    string newDir = Path.Combine(destinationFolder, tmp);
-                                    Directory.CreateDirectory(newDir);
-                                }
                                 continue;
                             }
-                            else
-                            {
+                        }
 
-                                //solo se presente nel file xchè se è un singolo file nn vogliamo per forza la directory root
-                                if (useFolderName && directoryName != "")
-                                {
-                                    if (!Directory.Exists(directoryName))
-                                    {
-                                        Directory.CreateDirectory(directoryName);
-                                        System.Console.WriteLine("[BTUtil][Unzip] create dir = {0}", directoryName);
-                                    }
-                                }
-                            }
+                        if (extractedSingleFile)
+                        {
+                            //il file singolo estratto è presente in questo packet
+                            hasExrtacted = true;
+                        }
 
-                            string completeFilename = string.Empty;
-
+                        //gestione directory
+                        if (theEntry.IsDirectory)
+                        {
                             if (useFolderName)
                             {
-                                //in caso di estrazione in una directory
-                                completeFilename = fileToUnzip;
+                                string newDir = Path.Combine(destinationFolder, tmp);
+                                Directory.CreateDirectory(newDir);
                             }
-                            else
+                            continue;
+                        }
+                        else
+                        {
+
+                            //solo se presente nel file xchè se è un singolo file nn vogliamo per forza la directory root
+                            if (useFolderName && directoryName != "")
                             {
-                                completeFilename = Path.Combine(destinationFolder, fileName);
-                            }
-
-                            System.Console.WriteLine("[BTUtil][Unzip] file to create = {0}", completeFilename);
-
-                            FileStream streamWriter = null;
-
-                            try
-                            {
-                                // With removeIfExist the existing file goes through
-                                // SafeDeleteFile, which can clear a read-only attribute;
-                                // File.Create alone would overwrite a writable file but fail on a
-                                // read-only one.
-                                if (removeIfExist)
+                                if (!Directory.Exists(directoryName))
                                 {
-                                    if (File.Exists(completeFilename))
+                                    Directory.CreateDirectory(directoryName);
+                                    System.Console.WriteLine("[BTUtil][Unzip] create dir = {0}", directoryName);
+                                }
+                            }
+                        }
+
+                        string completeFilename = string.Empty;
+
+                        if (useFolderName)
+                        {
+                            //in caso di estrazione in una directory
+                            completeFilename = fileToUnzip;
+                        }
+                        else
+                        {
+                            completeFilename = Path.Combine(destinationFolder, fileName);
+                        }
+
+                        System.Console.WriteLine("[BTUtil][Unzip] file to create = {0}", completeFilename);
+
+                        FileStream streamWriter = null;
+
+                        try
+                        {
+                            // With removeIfExist the existing file goes through
+                            // SafeDeleteFile, which can clear a read-only attribute;
+                            // File.Create alone would overwrite a writable file but fail on a
+                            // read-only one.
+                            if (removeIfExist)
+                            {
+                                if (File.Exists(completeFilename))
+                                {
+                                    SafeDeleteFile(completeFilename);
+                                }
+                            }
+                            streamWriter = File.Create(completeFilename);
+                        }
+                        catch (Exception)
+                        {
+                            // Any failure to delete or create the target file is reported as
+                            // unableToCreateFile, not as the general unableToExtractFile.
+                            throw new BTException((int)ErrorCodes.unableToCreateFile, typeof(ErrorCodes));
+                        }
+                        using (streamWriter)
+                        {
+                            int size;
+                            long bytesRead = 0;
+                            byte[] data = new byte[2048];
+
+                            long expectedSize = s.Length;
+                            do
+                            {
+                                // Reads in 2048-byte chunks until the stream returns 0, which
+                                // marks the end of the current entry, not of the archive.
+                                size = s.Read(data, 0, data.Length);
+
+                                //aggiorna il numero di byte letti
+                                bytesRead = bytesRead + size;
+
+                                if (size > 0)
+                                {
+                                    // Stops the copy with unableToWriteToStream as soon as more bytes
+                                    // arrive than the entry header declared, so a mismatched
+                                    // entry never writes past its stated size.
+                                    if (bytesRead > expectedSize)
                                     {
-                                        SafeDeleteFile(completeFilename);
+                                        throw new BTException((int)ErrorCodes.unableToWriteToStream, typeof(ErrorCodes));
+                                    }
+
+                                    try
+                                    {
+                                        streamWriter.Write(data, 0, size);
+                                        streamWriter.Flush();
+                                    }
+                                    catch (Exception)
+                                    {
+                                        throw new BTException((int)ErrorCodes.unableToWriteToStream, typeof(ErrorCodes));
                                     }
                                 }
-                                streamWriter = File.Create(completeFilename);
                             }
-                            catch (Exception)
-                            {
-                                // Any failure to delete or create the target file is reported as
-                                // unableToCreateFile, not as the general unableToExtractFile.
-                                throw new BTException((int)ErrorCodes.unableToCreateFile, typeof(ErrorCodes));
+                            while (size > 0);
+                        }
+
+                        // In single-file mode the loop ends after the first matching entry, so
+                        // a later entry with the same file name in another folder is never
+                        // extracted.
+                        if (extractedSingleFile)
+                        {
+                            if (hasExrtacted)
+                            {//extracted done
+                                break;
                             }
-                            using (streamWriter)
-                            {
-                                int size;
-                                long bytesRead = 0;
-                                byte[] data = new byte[2048];
-
-                                long expectedSize = s.Length;
-                                do
-                                {
-                                    // Reads in 2048-byte chunks until the stream returns 0, which
-                                    // marks the end of the current entry, not of the archive.
-                                    size = s.Read(data, 0, data.Length);
-
-                                    //aggiorna il numero di byte letti
-                                    bytesRead = bytesRead + size;
-
-                                    if (size > 0)
-                                    {
-                                        // Stops the copy with unableToWriteToStream as soon as more bytes
-                                        // arrive than the entry header declared, so a mismatched
-                                        // entry never writes past its stated size.
-                                        if (bytesRead > expectedSize)
-                                        {
-                                            throw new BTException((int)ErrorCodes.unableToWriteToStream, typeof(ErrorCodes));
-                                        }
-
-                                        try
-                                        {
-                                            streamWriter.Write(data, 0, size);
-                                            streamWriter.Flush();
-                                        }
-                                        catch (Exception)
-                                        {
-                                            throw new BTException((int)ErrorCodes.unableToWriteToStream, typeof(ErrorCodes));
-                                        }
-                                    }
-                                }
-                                while (size > 0);
-                            }
-
-                            // In single-file mode the loop ends after the first matching entry, so
-                            // a later entry with the same file name in another folder is never
-                            // extracted.
-                            if (extractedSingleFile)
-                            {
-                                if (hasExrtacted)
-                                {//extracted done
-                                    break;
-                                }
-                            }
-
                         }
                     }
                 }
