@@ -246,7 +246,6 @@ namespace calravia.common.utils.commandline
                         valBool = defaultXMLValue.GetBoolProperty(AliasDefaultKey);
                         break;
                     case ArgumentType.INTEGER:
-                        defaultXMLValue.GetProperty(AliasDefaultKey); // testa l'eccezione
                         if (!Int32.TryParse(defaultXMLValue.GetProperty(AliasDefaultKey), out valInt))
                             throw new BTException((int)ArgumentErrorCodes.ExpectedIntegerArgument, "default value of " + AliasDefaultKey, typeof(ArgumentErrorCodes));
                         break;
